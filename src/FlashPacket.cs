@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace DriverLayer
 {
@@ -10,9 +12,14 @@ namespace DriverLayer
     {
         public string Tag { get; protected set; }
         public List<KeyValuePair<string, string>> Args { get; protected set; }
+
+        public override string ToString()
+        {
+            return new XElement(Tag, Args.Select(_arg => new XElement(_arg.Key, _arg.Value))).ToString(SaveOptions.DisableFormatting);
+        }
     }
 
-    class SucceedOutgoingPacket : OutgoingPacket 
+    class SucceedOutgoingPacket : FlashPacket 
     {
         public SucceedOutgoingPacket(int _index)
         {
@@ -27,7 +34,7 @@ namespace DriverLayer
     /// The one-argument constructor reports error number 0; use the two-argument form to pass a
     /// specific code.
     /// </summary>
-    class FailOutgoingPacket : OutgoingPacket 
+    class FailOutgoingPacket : FlashPacket 
     {
         public FailOutgoingPacket(int _index)
         {
@@ -52,7 +59,7 @@ namespace DriverLayer
     /// Starts with no arguments; each AddDevice appends one "device" pair, so an empty list means
     /// no devices connected.
     /// </summary>
-    class DeviceListOutgoingPacket : OutgoingPacket 
+    class DeviceListOutgoingPacket : FlashPacket 
     {
         public DeviceListOutgoingPacket()
         {

@@ -1,9 +1,38 @@
+using System;
+using System.Diagnostics;
+
 namespace DriverLayer
 {
     enum LogType { Info, Error }
 
+    static class Log
+    {
+        public static void Start()
+        {
+            Trace.Listeners.Add(new TextWriterTraceListener("DriverLayer.log"));
+            Trace.AutoFlush = true;
+        }
+
+        public static void Write(LogType _type, string _message)
+        {
+            Trace.WriteLine($"{_type} {DateTime.Now} {_message}");
+        }
+
+        public static void Stop()
+        {
+            Trace.Close();
+        }
+    }
+
     class ModuleManager
     {
+        static void Main()
+        {
+            Start();
+            Console.ReadLine();
+            Stop();
+        }
+
         /// <summary>
         /// Logging comes up first so later modules can log during startup.
         /// </summary>
